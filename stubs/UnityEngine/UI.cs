@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (see README.md): the UI and serialization parts the scripts name.
+// Stand-in for the Unity engine (see README.md): the UI, event system and serialization parts the scripts name.
 namespace UnityEngine.UI
 {
     public class Text : Component
@@ -7,6 +7,21 @@ namespace UnityEngine.UI
     }
 
     public class Button : Component
+    {
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    /// <summary>
+    /// What a component implements to be told of a pointer press on its object.
+    /// </summary>
+    public interface IPointerDownHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public class PointerEventData
     {
     }
 }
