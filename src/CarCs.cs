@@ -114,14 +114,18 @@ public class CarCs : MonoBehaviour
         WheelSet.transform.rotation = transform.rotation;
         // Driving forces apply only in Play. Menu and Map keep the body kinematic.
         if (Status == "Play") { CarftDrive(); }
-        // The pause check runs before the map check within the same step.
-        PauseMenuCheck();
         MapWatchCheck();
         WheelRotate();
 
         //debug stuff
         exitgame();
         resetgame();
+    }
+
+    // Update is called once per frame, so the Escape key-down of each frame is seen exactly once.
+    void Update()
+    {
+        PauseMenuCheck();
     }
 
     private void exitgame()
@@ -246,14 +250,14 @@ public class CarCs : MonoBehaviour
             }
             else if (RigitBody.isKinematic == true)
             {
+                RigitBody.isKinematic = false;
                 RigitBody.velocity = velo;
                 RigitBody.angularVelocity = avelo;
-                RigitBody.isKinematic = false;
 
-                // Candy velocities are restored before the bodies are made dynamic again,
-                // mirroring the pause order.
-                playcandy();
+                // The candy bodies are made dynamic again before their velocities are restored,
+                // as a kinematic body ignores the velocity it is given.
                 CandyActive(false);
+                playcandy();
                 Status = "Play";
                 PauseMenuObj.SetActive(false);
             }
@@ -282,11 +286,11 @@ public class CarCs : MonoBehaviour
         }
         else if (Status == "Map")
         {
+            RigitBody.isKinematic = false;
             RigitBody.velocity = velo;
             RigitBody.angularVelocity = avelo;
-            RigitBody.isKinematic = false;
-            playcandy();
             CandyActive(false);
+            playcandy();
             Status = "Play";
             MapCam.SetActive(false);
             ut.text = outx;
