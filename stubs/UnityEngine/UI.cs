@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (see README.md): the UI, event system and serialization parts the scripts name.
+// Stand-in for the Unity engine (see README.md): the UI and event system parts the scripts name.
 namespace UnityEngine.UI
 {
     public class Text : Component
@@ -22,14 +22,6 @@ namespace UnityEngine.EventSystems
     }
 
     public class PointerEventData
-    {
-    }
-}
-
-namespace UnityEngine.Serialization
-{
-    // CarCs names this namespace and calls nothing in it.
-    internal class Unused
     {
     }
 }
