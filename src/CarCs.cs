@@ -112,7 +112,7 @@ public class CarCs : MonoBehaviour
         WheelSet.transform.position = transform.position;
         WheelSet.transform.rotation = transform.rotation;
         // Driving forces apply only in Play. Menu and Map keep the body kinematic.
-        if (Status == "Play") { CarftDrive(); }
+        if (Status == "Play") { CarDrive(); }
         MapWatchCheck();
         WheelRotate();
 
@@ -147,7 +147,7 @@ public class CarCs : MonoBehaviour
         }
     }
 
-    private void CarftDrive()
+    private void CarDrive()
     {
         Status = "Play";
         // Axis values run from -1 to 1, so full forward gives 10000 torque and full steer gives 40
