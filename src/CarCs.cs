@@ -241,9 +241,9 @@ public class CarCs : MonoBehaviour
                 velo = RigitBody.velocity;
                 avelo = RigitBody.angularVelocity;
                 RigitBody.isKinematic = true;
-                // Candy velocities are saved before CandyActive makes the candy bodies kinematic.
+                // Candy velocities are saved before CandyFreeze makes the candy bodies kinematic.
                 stopcandy();
-                CandyActive(true);
+                CandyFreeze(true);
                 Status = "Menu";
                 PauseMenuObj.SetActive(true);
             }
@@ -255,7 +255,7 @@ public class CarCs : MonoBehaviour
 
                 // The candy bodies are made dynamic again before their velocities are restored,
                 // as a kinematic body ignores the velocity it is given.
-                CandyActive(false);
+                CandyFreeze(false);
                 playcandy();
                 Status = "Play";
                 PauseMenuObj.SetActive(false);
@@ -275,7 +275,7 @@ public class CarCs : MonoBehaviour
                 avelo = RigitBody.angularVelocity;
                 RigitBody.isKinematic = true;
                 stopcandy();
-                CandyActive(true);
+                CandyFreeze(true);
                 Status = "Map";
                 MapCam.SetActive(true);
                 DefCam.SetActive(false);
@@ -288,7 +288,7 @@ public class CarCs : MonoBehaviour
             RigitBody.isKinematic = false;
             RigitBody.velocity = velo;
             RigitBody.angularVelocity = avelo;
-            CandyActive(false);
+            CandyFreeze(false);
             playcandy();
             Status = "Play";
             MapCam.SetActive(false);
@@ -455,7 +455,7 @@ public class CarCs : MonoBehaviour
         cfb36.angularVelocity = cav36;
     }
 
-    private void CandyActive(bool con)
+    private void CandyFreeze(bool con)
     {
         // Includes inactive children, so candies already handed out get the same kinematic state.
         rbs = CandyBox.GetComponentsInChildren<Rigidbody>(true);
