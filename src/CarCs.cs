@@ -59,7 +59,7 @@ public class CarCs : MonoBehaviour
 
     //others
     public string Status = "Play";  //Play, Menu or Map
-    private string outx;
+    private string lasthint;
     //Candy
     public Rigidbody cfb1, cfb2, cfb3, cfb4, cfb5;
     public Rigidbody cfb6, cfb7, cfb8, cfb9, cfb10, cfb11, cfb12;
@@ -279,8 +279,8 @@ public class CarCs : MonoBehaviour
                 Status = "Map";
                 MapCam.SetActive(true);
                 DefCam.SetActive(false);
-                // The hint text is hidden during the map and restored from outx on return.
-                outx = ut.text; ut.text = string.Empty;
+                // The hint text is hidden during the map and restored from lasthint on return.
+                lasthint = ut.text; ut.text = string.Empty;
             }
         }
         else if (Status == "Map")
@@ -292,7 +292,7 @@ public class CarCs : MonoBehaviour
             playcandy();
             Status = "Play";
             MapCam.SetActive(false);
-            ut.text = outx;
+            ut.text = lasthint;
             DefCam.SetActive(true);
         }
     }
