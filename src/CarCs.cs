@@ -40,7 +40,6 @@ public class CarCs : MonoBehaviour
 
     //Candys
     public GameObject CandyBox;
-    private Vector3 camoffset;
     public List<Transform> gs;
 
     //screen
