@@ -183,25 +183,25 @@ public class CarCs : MonoBehaviour
     /// </summary>
     private void WheelRotate()
     {
-        if ((Input.GetKey(KeyCode.W)) || (Input.GetKey(KeyCode.UpArrow)))
+        if (Input.GetKey(KeyCode.W) || Input.GetKey(KeyCode.UpArrow))
         {
             rotx = rotx + 0.01f;
             float vert1 = Input.GetAxis("Vertical");
-            W1.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
-            W2.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
-            W3.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
-            W4.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
+            W1.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
+            W2.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
+            W3.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
+            W4.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
             lastkey = KeyCode.W;
         }
 
-        if ((Input.GetKey(KeyCode.S)) || (Input.GetKey(KeyCode.DownArrow)))
+        if (Input.GetKey(KeyCode.S) || Input.GetKey(KeyCode.DownArrow))
         {
             rotx = rotx - 0.01f;
             float vert1 = Input.GetAxis("Vertical");
-            W1.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
-            W2.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
-            W3.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
-            W4.transform.Rotate((new Vector3(rotx, 0, 0) * vert1));
+            W1.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
+            W2.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
+            W3.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
+            W4.transform.Rotate(new Vector3(rotx, 0, 0) * vert1);
             lastkey = KeyCode.S;
         }
         Vector3 currpos = transform.position;
@@ -212,18 +212,18 @@ public class CarCs : MonoBehaviour
             if (lastkey == KeyCode.W || lastkey == KeyCode.UpArrow)
             {
                 rotx = rotx + 0.01f;
-                W1.transform.Rotate((new Vector3(rotx, 0, 0)));
-                W2.transform.Rotate((new Vector3(rotx, 0, 0)));
-                W3.transform.Rotate((new Vector3(rotx, 0, 0)));
-                W4.transform.Rotate((new Vector3(rotx, 0, 0)));
+                W1.transform.Rotate(new Vector3(rotx, 0, 0));
+                W2.transform.Rotate(new Vector3(rotx, 0, 0));
+                W3.transform.Rotate(new Vector3(rotx, 0, 0));
+                W4.transform.Rotate(new Vector3(rotx, 0, 0));
             }
             if (lastkey == KeyCode.S || lastkey == KeyCode.DownArrow)
             {
                 rotx = rotx - 0.01f;
-                W1.transform.Rotate((new Vector3(rotx, 0, 0)));
-                W2.transform.Rotate((new Vector3(rotx, 0, 0)));
-                W3.transform.Rotate((new Vector3(rotx, 0, 0)));
-                W4.transform.Rotate((new Vector3(rotx, 0, 0)));
+                W1.transform.Rotate(new Vector3(rotx, 0, 0));
+                W2.transform.Rotate(new Vector3(rotx, 0, 0));
+                W3.transform.Rotate(new Vector3(rotx, 0, 0));
+                W4.transform.Rotate(new Vector3(rotx, 0, 0));
             }
         }
         lastpos = currpos;
